@@ -1,0 +1,24 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+using System;
+
+public class TimeLabel : MonoBehaviour
+{
+    // Update is called once per frame
+    void Update()
+    {
+        float now = Time.time;
+        TimeSpan span = GameManager.GetGameElapsedTime();
+        TMP_Text TimeLabelText = GetComponent<TMP_Text>();
+        if (TimeLabelText != null) {
+            // Milliseconds appear only after a solve. TimeSpan.Minutes excludes hours, so 75
+            // minutes shows as 15:00.
+            if (GameManager.IsSolved()) {
+                TimeLabelText.text = String.Format("{0:D2}:{1:D2}.{2:D3}", span.Minutes, span.Seconds, span.Milliseconds);
+            } else {
+                TimeLabelText.text = String.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
+            }
+        }
+    }
+}
