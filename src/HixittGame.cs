@@ -75,7 +75,7 @@ public class HixittGame
 
         // Check if we're tutorial mode or not and configure
         InfoPanel.IsShown = TutorialManager.IsTutorialActive;
-        InfoPanel.CurrentState = TutorialManager.IsTutorialActive ? InfoPanel.DisplayState.Tutorial : InfoPanel.DisplayState.Normal;
+        InfoPanel.CurrentState = TutorialManager.IsTutorialActive ? InfoPanel.DisplayState.Tutorial : InfoPanel.DisplayState.InGameHelp;
 
         // Let the game manager know we generated the puzzle        
         GameManager.PuzzleGenerated = true;

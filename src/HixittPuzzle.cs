@@ -93,30 +93,30 @@ public class HixittPuzzle
     private void SetupBlocks()
     {
         Blocks = new List<BlockData>();
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 4 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 5 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 3 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 1 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Double, new List<int> { 3, 4 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Double, new List<int> { 1, 5 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Triple, new List<int> { 1, 3, 6 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 2 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Triple, new List<int> { 1, 4, 6 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Triple, new List<int> { 3, 5, 6 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 0 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Double, new List<int> { 1, 2 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Double, new List<int> { 0, 3 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 1 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Triple, new List<int> { 2, 4, 6 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Triple, new List<int> { 0, 5, 6 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 3 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Triple, new List<int> { 0, 2, 6 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Double, new List<int> { 0, 4 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Double, new List<int> { 2, 5 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 0 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 2 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 4 }));
-        Blocks.Add(new BlockData(BlockData.BlockType.Single, new List<int> { 5 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 4 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 5 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 3 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 1 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Crossover, new List<int> { 3, 4 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Crossover, new List<int> { 1, 5 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hixitt, new List<int> { 1, 3, 6 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 2 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hixitt, new List<int> { 1, 4, 6 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hixitt, new List<int> { 3, 5, 6 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 0 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Crossover, new List<int> { 1, 2 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Crossover, new List<int> { 0, 3 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 1 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hixitt, new List<int> { 2, 4, 6 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hixitt, new List<int> { 0, 5, 6 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 3 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hixitt, new List<int> { 0, 2, 6 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Crossover, new List<int> { 0, 4 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Crossover, new List<int> { 2, 5 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 0 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 2 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 4 }));
+        Blocks.Add(new BlockData(BlockData.BlockType.Hotspot, new List<int> { 5 }));
     }
 
     private void ClearBlocks()
@@ -574,8 +574,8 @@ public class HixittPuzzle
         int wordCount = 0;
         foreach (string word in PuzzleWords)
         {
-            // Target writes still check CurrentValue, which ClearBlocks left empty, so these
-            // placements cannot clash with one another.
+            // Target writes check the targets already written, so words that clash where they
+            // cross make the result false.
             allGoodWords &= TryPlaceWord(wordCount, word, false, true);
             wordCount++;
         }
@@ -628,9 +628,10 @@ public class HixittPuzzle
                 else
                 {
                     // A cell accepts the letter if it is empty or already holds the same letter;
-                    // comparison is case-sensitive.
-                    WordFits &= ((Blocks[blockIndex].CurrentValue == "") || 
-                                (Blocks[blockIndex].CurrentValue == CandidateWord.Substring(charIndex, 1)));
+                    // comparison is case-sensitive. A target write checks the target letters.
+                    string CellValue = WriteToTargetValue ? Blocks[blockIndex].TargetValue : Blocks[blockIndex].CurrentValue;
+                    WordFits &= ((CellValue == "") || 
+                                (CellValue == CandidateWord.Substring(charIndex, 1)));
                 }
             }
         }

@@ -53,7 +53,7 @@ public class UserInteraction : MonoBehaviour
                         }
                         break;
                     case 1:
-                        tmpText.text = GameManager.CurrentGame.Puzzle.CurrentLetterCase == HixittPuzzle.CurrentCase.Lower ? "lower\r\ncase" : "UPPER\r\nCASE";
+                        tmpText.text = GameManager.CurrentGame.Puzzle.CurrentLetterCase == HixittPuzzle.LetterCase.LowerCase ? "lower\r\ncase" : "UPPER\r\nCASE";
                         break;
                 }
             }
