@@ -28,7 +28,8 @@ public static class Program
             {
                 case "click":
                     if (!EngineLoop.Click(argument)) Console.WriteLine("no active object named " + argument);
-                    RunFrames(1);
+                    // An object that the click shows runs its Update from the next frame on.
+                    RunFrames(2);
                     break;
                 case "wait":
                     double.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds);

@@ -32,7 +32,7 @@ namespace UnityEngine
             Objects.Clear();
             Coroutines.Clear();
             Context.Clear();
-            SceneManagement.SceneManager.PendingScene = -1;
+            SceneManagement.SceneManager.Reset();
             Time = 0;
             QuitRequested = false;
             Advertisements.Advertisement.Reset();

@@ -18,6 +18,8 @@ namespace UnityEngine.SceneManagement
         /// <summary>The load happens at the end of the frame and replaces the current scene's objects.</summary>
         public static void LoadScene(int sceneBuildIndex) => PendingScene = sceneBuildIndex;
 
+        internal static void Reset() => PendingScene = CurrentScene = -1;
+
         internal static void LoadPending()
         {
             if (PendingScene < 0) return;
