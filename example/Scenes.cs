@@ -124,37 +124,20 @@ public static class Scenes
         HeaderPanel headerPanel = header.AddComponent<HeaderPanel>();
         headerPanel.PrefixPanel = Text("PrefixPanel", header, "").gameObject;
         new GameObject("Title", header).AddComponent<TitleObject>().PrefixPanel = headerPanel.PrefixPanel;
-        Button exitTutorial = Button("ExitTutorial", header, "Exit Tutorial");
-        UserInteraction exitInteraction = exitTutorial.gameObject.AddComponent<UserInteraction>();
-        exitInteraction.ButtonType = (int)UserInteraction.ButtonTypes.ExitTutorial;
-        exitTutorial.onClick.AddListener(exitInteraction.ExitTutorial);
-        headerPanel.ButtonExitTutorial = exitTutorial.gameObject;
-        Button gameMode = Button("GameMode", header, "");
-        UserInteraction modeInteraction = gameMode.gameObject.AddComponent<UserInteraction>();
-        modeInteraction.ButtonType = (int)UserInteraction.ButtonTypes.ToggleDifficulty;
-        gameMode.onClick.AddListener(modeInteraction.ToggleCurrentDifficulty);
-        headerPanel.ButtonGameMode = gameMode.gameObject;
+        headerPanel.ButtonExitTutorial = InteractionButton("ExitTutorial", header, "Exit Tutorial", UserInteraction.ButtonTypes.ExitTutorial, i => i.ExitTutorial);
+        headerPanel.ButtonGameMode = InteractionButton("GameMode", header, "", UserInteraction.ButtonTypes.ToggleDifficulty, i => i.ToggleCurrentDifficulty);
         Button mute = Button("Mute", header, null);
         mute.onClick.AddListener(headerPanel.ToggleSound);
         headerPanel.MuteButton = mute.gameObject;
 
         ButtonPanel buttonPanel = new GameObject("ButtonPanel").AddComponent<ButtonPanel>();
-        Button newPuzzle = Button("New", buttonPanel.gameObject, "New");
-        UserInteraction newInteraction = newPuzzle.gameObject.AddComponent<UserInteraction>();
-        newInteraction.ButtonType = (int)UserInteraction.ButtonTypes.NewPuzzle;
-        newPuzzle.onClick.AddListener(newInteraction.CreateNewPuzzle);
-        Button reset = Button("Reset", buttonPanel.gameObject, "Reset");
-        UserInteraction resetInteraction = reset.gameObject.AddComponent<UserInteraction>();
-        resetInteraction.ButtonType = (int)UserInteraction.ButtonTypes.ResetPuzzle;
-        reset.onClick.AddListener(resetInteraction.ResetCurrentGame);
-        Button letterCase = Button("Case", buttonPanel.gameObject, "");
-        UserInteraction caseInteraction = letterCase.gameObject.AddComponent<UserInteraction>();
-        caseInteraction.ButtonType = (int)UserInteraction.ButtonTypes.ToggleLetterCase;
-        letterCase.onClick.AddListener(caseInteraction.ToggleCurrentCase);
+        GameObject newPuzzle = InteractionButton("New", buttonPanel.gameObject, "New", UserInteraction.ButtonTypes.NewPuzzle, i => i.CreateNewPuzzle);
+        GameObject reset = InteractionButton("Reset", buttonPanel.gameObject, "Reset", UserInteraction.ButtonTypes.ResetPuzzle, i => i.ResetCurrentGame);
+        GameObject letterCase = InteractionButton("Case", buttonPanel.gameObject, "", UserInteraction.ButtonTypes.ToggleLetterCase, i => i.ToggleCurrentCase);
         Button menu = Button("Menu", buttonPanel.gameObject, "Menu");
         SceneNavigation navigation = menu.gameObject.AddComponent<SceneNavigation>();
         menu.onClick.AddListener(() => navigation.GoToScene(SceneNavigation.ScreenMainMenu));
-        buttonPanel.Buttons = new[] { newPuzzle.gameObject, reset.gameObject, letterCase.gameObject, menu.gameObject };
+        buttonPanel.Buttons = new[] { newPuzzle, reset, letterCase, menu.gameObject };
 
         MainPanel mainPanel = new GameObject("MainPanel").AddComponent<MainPanel>();
         GameObject info = new GameObject("InfoPanel", mainPanel.gameObject);
@@ -211,6 +194,16 @@ public static class Scenes
         button.AddComponent<Image>();
         if (label != null) Text(name + "Text", button, label);
         return button.AddComponent<Button>();
+    }
+
+    /// <summary>A button whose UserInteraction, of the type given, handles its clicks.</summary>
+    private static GameObject InteractionButton(string name, GameObject parent, string label, UserInteraction.ButtonTypes type, System.Func<UserInteraction, UnityEngine.Events.UnityAction> onClick)
+    {
+        Button button = Button(name, parent, label);
+        UserInteraction interaction = button.gameObject.AddComponent<UserInteraction>();
+        interaction.ButtonType = (int)type;
+        button.onClick.AddListener(onClick(interaction));
+        return button.gameObject;
     }
 
     private static GameObject InfoButton(string name, GameObject parent, string label, UnityEngine.Events.UnityAction onClick)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -49,13 +50,12 @@ public class DailyPuzzleTests : GameTest
         Settle();
     }
 
+    /// <summary>Waits for a reply that loads, or half a second for one that loads nothing.</summary>
     private static void Settle()
     {
-        for (int i = 0; i < 50; i++)
-        {
-            Thread.Sleep(2);
-            EngineLoop.RunFrame();
-        }
+        Stopwatch clock = Stopwatch.StartNew();
+        Until(() => DailyPuzzleManager.IsLoaded || clock.ElapsedMilliseconds > 500);
+        Frames(1);
     }
 
     private int Requests
