@@ -18,20 +18,20 @@ namespace UnityEngine
         private readonly List<Component> _components = new List<Component>();
         private readonly List<GameObject> _children = new List<GameObject>();
 
-        public GameObject parent { get; private set; }
-        public bool activeSelf { get; private set; } = true;
-        public bool activeInHierarchy => activeSelf && (parent == null || parent.activeInHierarchy);
-        public IReadOnlyList<GameObject> children => _children;
+        private readonly GameObject _parent;
+        private bool _activeSelf = true;
+
+        public bool activeInHierarchy => _activeSelf && (_parent == null || _parent.activeInHierarchy);
 
         public GameObject(string name, GameObject parent = null)
         {
             this.name = name;
-            this.parent = parent;
+            _parent = parent;
             parent?._children.Add(this);
             EngineLoop.Objects.Add(this);
         }
 
-        public void SetActive(bool value) => activeSelf = value;
+        public void SetActive(bool value) => _activeSelf = value;
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -48,7 +48,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             T found = GetComponent<T>();
-            foreach (GameObject child in _children.Where(c => c.activeSelf))
+            foreach (GameObject child in _children.Where(c => c._activeSelf))
             {
                 if (found != null) break;
                 found = child.GetComponentInChildren<T>();
@@ -143,7 +143,7 @@ namespace UnityEngine
         public static Color white => new Color(1f, 1f, 1f);
         public static Color red => new Color(1f, 0f, 0f);
         public static Color green => new Color(0f, 1f, 0f);
-        public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
+        public static Color yellow => new Color(1f, 1f, 0f);
 
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }

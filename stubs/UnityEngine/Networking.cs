@@ -13,15 +13,15 @@ namespace UnityEngine.Networking
 
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
-        public string url { get; private set; }
+        private string _url;
         public Result result { get; private set; } = Result.InProgress;
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest { _url = uri };
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            Uri target = new Uri(url);
+            Uri target = new Uri(_url);
             string baseUrl = Environment.GetEnvironmentVariable("WEB_REQUEST_BASE_URL");
             if (!string.IsNullOrEmpty(baseUrl)) target = new Uri(new Uri(baseUrl), target.PathAndQuery);
             return new UnityWebRequestAsyncOperation { Task = Task.Run(() => Fetch(target)) };
