@@ -41,20 +41,20 @@ public class DailyPuzzleTests : GameTest
     }
 
     /// <summary>Opens the menu with this reply waiting and lets the download finish.</summary>
-    private void Menu(string reply)
+    private void Menu(string reply, bool loads)
     {
         _reply = reply;
         int before = Requests;
         Load(SceneNavigation.ScreenMainMenu);
         Until(() => Requests > before);
-        Settle();
+        Settle(loads);
     }
 
-    /// <summary>Waits for a reply that loads, or half a second for one that loads nothing.</summary>
-    private static void Settle()
+    /// <summary>Waits for a reply that loads, or a second for one that loads nothing.</summary>
+    private static void Settle(bool loads)
     {
         Stopwatch clock = Stopwatch.StartNew();
-        Until(() => DailyPuzzleManager.IsLoaded || clock.ElapsedMilliseconds > 500);
+        Until(() => loads ? DailyPuzzleManager.IsLoaded : clock.ElapsedMilliseconds > 1000);
         Frames(1);
     }
 
@@ -66,7 +66,7 @@ public class DailyPuzzleTests : GameTest
     [Fact]
     public void TodaysPuzzleIsFetchedOnceEnablesDailyAndDailyPlaysIt()
     {
-        Menu(Today + ",simple,1," + TutorialWords);
+        Menu(Today + ",simple,1," + TutorialWords, true);
         Assert.Equal("/cgi-bin/Hixitt/GetDailyPuzzle.php", _requests[0].AbsolutePath);
         Assert.StartsWith("?puzzleDate=" + Today + "&rng=", _requests[0].Query);
         Assert.True(DailyPuzzleManager.IsLoaded);
@@ -91,7 +91,7 @@ public class DailyPuzzleTests : GameTest
     public void ABadOrMissingReplyLeavesNoDailyPuzzle()
     {
         // Words that clash where they cross are loaded, but Daily plays a generated puzzle.
-        Menu(Today + ",simple,1,armpit,unseat,grisly,poplar,homing,vilely");
+        Menu(Today + ",simple,1,armpit,unseat,grisly,poplar,homing,vilely", true);
         Assert.True(Interactable("Daily"));
         Assert.Equal("", DailyPuzzleManager.TodaysHixittWord);
         Click("Daily");
@@ -101,7 +101,7 @@ public class DailyPuzzleTests : GameTest
         foreach (string reply in new[] { "2001-01-01,simple,1," + TutorialWords, Today + ",simple,1,unseat,armpit,grisly,poplar,homing" })
         {
             StartFresh();
-            Menu(reply);
+            Menu(reply, false);
             Assert.False(DailyPuzzleManager.IsLoaded);
             Assert.False(Interactable("Daily"));
         }
@@ -109,7 +109,7 @@ public class DailyPuzzleTests : GameTest
         _server.Stop();
         StartFresh();
         Load(SceneNavigation.ScreenMainMenu);
-        Settle();
+        Settle(false);
         Assert.False(Interactable("Daily"));
     }
 
