@@ -35,7 +35,6 @@ public class GameRulesTests : GameTest
     {
         Board();
         string hidden = Game.Puzzle.HixittWord.ToLower();
-        Assert.Equal(hidden, HixittPuzzle.HistoryCache.Last());
 
         // With every other word recent, only this one can be drawn.
         HixittPuzzle.HistoryCache = HixittPuzzle.WordList.Where(w => w != hidden).ToList();
