@@ -29,8 +29,7 @@ namespace UnityEngine
         /// <summary>Empties the scene and starts game time and the ad service afresh.</summary>
         public static void Reset()
         {
-            Objects.Clear();
-            Coroutines.Clear();
+            ClearScene();
             Context.Clear();
             SceneManagement.SceneManager.Reset();
             Time = 0;
@@ -59,7 +58,7 @@ namespace UnityEngine
             }
             foreach (Behaviour b in ActiveBehaviours().Where(b => b.Started).ToList())
             {
-                if (b.gameObject.activeInHierarchy && Objects.Contains(b.gameObject)) Call(b, "Update");
+                if (b.gameObject.activeInHierarchy) Call(b, "Update");
             }
             foreach (Coroutine c in Coroutines.ToList())
             {
