@@ -1,4 +1,3 @@
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
@@ -119,15 +118,15 @@ public class AdManager : MonoBehaviour, IUnityAdsLoadListener, IUnityAdsShowList
         if (IsInitialized)
         {
             Debug.Log("Calling LoadNextAd()");
-            // The task is started without being awaited; its completion is reported through
+            // The ad SDK is called on the main thread; its completion is reported through
             // OnUnityAdsAdLoaded or OnUnityAdsFailedToLoad.
-            var task1 = Task.Run(() => LoadNextAd());
+            LoadNextAd();
         }
     }
 
-    async void LoadNextAd()
+    void LoadNextAd()
     {
-        await Task.Run(() => Advertisement.Load(_adUnitId, this));
+        Advertisement.Load(_adUnitId, this);
         Debug.Log("LoadNextAd() complete");
     }
 

@@ -110,16 +110,16 @@ public class DailyPuzzleManager : MonoBehaviour
                             {
                                 TodaysWordList.Add(_word);
                             }
+                            // Set only for a puzzle that IsValidPuzzle accepts, so a rejected
+                            // reply is asked for again on the next menu start.
+                            DailyPuzzleManager.TodaysDate = _todaysDate;
+                            IsLoaded = true;
                         }
-                        
-                        // The date and IsLoaded are set even if IsValidPuzzle rejects the words,
-                        // which leaves the Todays fields empty, and no retry happens that day.
-                        DailyPuzzleManager.TodaysDate = _todaysDate;
-                        IsLoaded = true;
                     }
                 }
             }
         }
+        _uwr.Dispose();
     }
     #endregion
 }

@@ -532,15 +532,15 @@ public class HixittPuzzle
             }
         }
 
-        // The tutorial path reaches this point too, so the tutorial word is also recorded in
-        // HistoryCache.
+        // Only generated hidden words are recorded in HistoryCache, not the tutorial word, which
+        // the puzzles built from data also start from.
         LockInPuzzle(HixittWord, NumberOfShifts, PuzzleWords);
         // Oldest entry first out, keeping the cache at HistoryCacheSize words.
-        if (HistoryCache.Count >= HistoryCacheSize)
+        if (!IsTutorialMode && HistoryCache.Count >= HistoryCacheSize)
         {
             HistoryCache.RemoveAt(0);
         }
-        HistoryCache.Add(HixittWord);
+        if (!IsTutorialMode) HistoryCache.Add(HixittWord);
     }
 
     private void LockInPuzzle(string VerifiedHixittWord, int VerifiedNumberOfShifts, List<string> VerifiedPuzzleWords)

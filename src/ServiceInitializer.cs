@@ -32,9 +32,9 @@ public class ServiceInitializer: MonoBehaviour, IUnityAdsInitializationListener
             _gameId = iOSGameID;
         }
 
-        // Becomes true only in OnInitializationComplete. If the SDK was already initialised,
-        // Initialize is skipped and the flag stays false.
-        AdManager.IsInitialized = false;
+        // True at once if the SDK was already initialised; otherwise it becomes true in
+        // OnInitializationComplete.
+        AdManager.IsInitialized = Advertisement.isInitialized;
         
         if (!Advertisement.isInitialized && Advertisement.isSupported)
         {

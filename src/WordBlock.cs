@@ -85,9 +85,9 @@ public class WordBlock : MonoBehaviour, IPointerClickHandler
 
             // Membership is checked both before and after PlaceWord so that a removal gets its own
             // sound.
-            bool WasAlreadySelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords[WordIndex]);
+            bool WasAlreadySelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords.ElementAtOrDefault(WordIndex));
             bool ToggledOn = GameManager.PlaceWord(WordIndex);
-            bool IsNowSelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords[WordIndex]);
+            bool IsNowSelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords.ElementAtOrDefault(WordIndex));
             
             if (ToggledOn)
             {

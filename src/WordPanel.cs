@@ -44,9 +44,9 @@ public class WordPanel : MonoBehaviour, IPointerClickHandler
             // clicks while the panel is open.
             InfoPanel.IsShown = false;
 
-            bool WasAlreadySelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords[WordIndex]);
+            bool WasAlreadySelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords.ElementAtOrDefault(WordIndex));
             bool ToggledOn = GameManager.PlaceWord(WordIndex);
-            bool IsNowSelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords[WordIndex]);
+            bool IsNowSelected = GameManager.CurrentGame.Puzzle.SelectedWords.Contains(GameManager.CurrentGame.Puzzle.SortedPuzzleWords.ElementAtOrDefault(WordIndex));
             
             if (ToggledOn)
             {

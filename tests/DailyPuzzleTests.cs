@@ -90,15 +90,8 @@ public class DailyPuzzleTests : GameTest
     [Fact]
     public void ABadOrMissingReplyLeavesNoDailyPuzzle()
     {
-        // Words that clash where they cross are loaded, but Daily plays a generated puzzle.
-        Menu(Today + ",simple,1,armpit,unseat,grisly,poplar,homing,vilely", true);
-        Assert.True(Interactable("Daily"));
-        Assert.Equal("", DailyPuzzleManager.TodaysHixittWord);
-        Click("Daily");
-        WaitForPuzzle();
-        Assert.Equal(HixittPuzzle.PuzzleType.SinglePlayer, Game.Puzzle.CurrentType);
-
-        foreach (string reply in new[] { "2001-01-01,simple,1," + TutorialWords, Today + ",simple,1,unseat,armpit,grisly,poplar,homing" })
+        // Another date, words that clash where they cross, and five words.
+        foreach (string reply in new[] { "2001-01-01,simple,1," + TutorialWords, Today + ",simple,1,armpit,unseat,grisly,poplar,homing,vilely", Today + ",simple,1,unseat,armpit,grisly,poplar,homing" })
         {
             StartFresh();
             Menu(reply, false);

@@ -279,6 +279,7 @@ public class GameRulesTests : GameTest
     {
         Load(SceneNavigation.ScreenSplash);
         Board();
+        Assert.True(AdManager.IsLoaded);
         Solve();
         // The grace period runs from the board's start, loading included.
         Seconds(AdManager.TimeUntilNextAd - 1f);

@@ -27,6 +27,10 @@ public class SceneTests : GameTest
         Assert.True(faded > 0 && alphas.Take(faded).Zip(alphas.Skip(1)).All(p => p.Second <= p.First));
         Assert.InRange((back - faded) * EngineLoop.FrameStep, FadeControl.FadeHoldTime, FadeControl.FadeHoldTime + 0.2f);
         Assert.Equal(1f, alphas.Last());
+
+        // Loaded again, the splash finds the ad service already initialised.
+        Load(SceneNavigation.ScreenSplash);
+        Assert.True(AdManager.IsInitialized);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
-// Stand-in for the ad service, which is not rebuilt: a plain replacement. Initialising and loading
-// always succeed, and showing an ad prints a line naming the ad unit.
+// Stand-in for the ad service, which is not rebuilt: a plain replacement. Initialising always
+// succeeds; loading succeeds on the main thread and, as the engine's API does, fails off it;
+// showing an ad prints a line naming the ad unit.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -42,7 +43,11 @@ namespace UnityEngine.Advertisements
             initializationListener?.OnInitializationComplete();
         }
 
-        public static void Load(string adUnitId, IUnityAdsLoadListener loadListener) => loadListener?.OnUnityAdsAdLoaded(adUnitId);
+        public static void Load(string adUnitId, IUnityAdsLoadListener loadListener)
+        {
+            if (EngineLoop.OnMainThread) loadListener?.OnUnityAdsAdLoaded(adUnitId);
+            else loadListener?.OnUnityAdsFailedToLoad(adUnitId, UnityAdsLoadError.Unknown, "Load called off the main thread");
+        }
 
         public static void Show(string adUnitId, IUnityAdsShowListener showListener)
         {

@@ -26,6 +26,9 @@ namespace UnityEngine
         /// <summary>The objects of the current scene, in creation order.</summary>
         public static IReadOnlyList<GameObject> SceneObjects => Objects;
 
+        /// <summary>True on the thread that runs the frames, where the engine's API may be called.</summary>
+        internal static bool OnMainThread => SynchronizationContext.Current == Context;
+
         /// <summary>Empties the scene and starts game time and the ad service afresh.</summary>
         public static void Reset()
         {

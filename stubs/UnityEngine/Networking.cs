@@ -1,13 +1,14 @@
 // Stand-in for the engine's web requests: a plain replacement, not the engine. It makes a real
 // HTTP GET. When the environment variable WEB_REQUEST_BASE_URL is set, the request goes to that
-// base URL with the request's own path and query.
+// base URL with the request's own path and query. It holds nothing native, so Dispose has
+// nothing to release.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
@@ -40,6 +41,8 @@ namespace UnityEngine.Networking
                 result = Result.ConnectionError;
             }
         }
+
+        public void Dispose() { }
     }
 
     public class DownloadHandler
