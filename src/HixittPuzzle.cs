@@ -535,12 +535,15 @@ public class HixittPuzzle
         // Only generated hidden words are recorded in HistoryCache, not the tutorial word, which
         // the puzzles built from data also start from.
         LockInPuzzle(HixittWord, NumberOfShifts, PuzzleWords);
-        // Oldest entry first out, keeping the cache at HistoryCacheSize words.
-        if (!IsTutorialMode && HistoryCache.Count >= HistoryCacheSize)
+        if (!IsTutorialMode)
         {
-            HistoryCache.RemoveAt(0);
+            // Oldest entry first out, keeping the cache at HistoryCacheSize words.
+            if (HistoryCache.Count >= HistoryCacheSize)
+            {
+                HistoryCache.RemoveAt(0);
+            }
+            HistoryCache.Add(HixittWord);
         }
-        if (!IsTutorialMode) HistoryCache.Add(HixittWord);
     }
 
     private void LockInPuzzle(string VerifiedHixittWord, int VerifiedNumberOfShifts, List<string> VerifiedPuzzleWords)
