@@ -72,7 +72,7 @@ public class UserInteraction : MonoBehaviour
     {
         AdManager.TriggerActivity();
         GameManager.ResetPuzzle();
-        AudioControl.SoundToPlay = 6;
+        AudioControl.SoundToPlay = AudioControl.SoundClean;
     }
     
     public void CreateNewPuzzle()

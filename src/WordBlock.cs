@@ -103,24 +103,24 @@ public class WordBlock : MonoBehaviour, IPointerClickHandler
                         // time, so the ad does not cut the sound off.
                         if((AdManager.IsLoaded == false) || (AdManager.TimeUntilNextAd > SoundWinPlayTime))
                         {
-                            AudioControl.SoundToPlay = 4;
+                            AudioControl.SoundToPlay = AudioControl.SoundWin;
                         }
                     }
                     else
                     {
                         // Every slot is filled but the arrangement is wrong.
-                        AudioControl.SoundToPlay = 5;
+                        AudioControl.SoundToPlay = AudioControl.SoundLoss;
                     }
                 }
                 else
                 {
                     if (WasAlreadySelected && !IsNowSelected)
                     {
-                        AudioControl.SoundToPlay = 6;
+                        AudioControl.SoundToPlay = AudioControl.SoundClean;
                     }
                     else
                     {
-                        AudioControl.SoundToPlay = 2;
+                        AudioControl.SoundToPlay = AudioControl.SoundBell;
                     }
                 }
             }
@@ -128,11 +128,11 @@ public class WordBlock : MonoBehaviour, IPointerClickHandler
             {
                 if (WasAlreadySelected && !IsNowSelected)
                 {
-                    AudioControl.SoundToPlay = 6;
+                    AudioControl.SoundToPlay = AudioControl.SoundClean;
                 }
                 else
                 {
-                    AudioControl.SoundToPlay = 3;
+                    AudioControl.SoundToPlay = AudioControl.SoundBuzzer;
                 }
             }
         }

@@ -62,23 +62,23 @@ public class WordPanel : MonoBehaviour, IPointerClickHandler
                         // seconds.
                         if ((AdManager.IsLoaded == false) || (AdManager.TimeUntilNextAd > SoundWinPlayTime))
                         {
-                            AudioControl.SoundToPlay = 4;
+                            AudioControl.SoundToPlay = AudioControl.SoundWin;
                         }
                     }
                     else
                     {
-                        AudioControl.SoundToPlay = 5;
+                        AudioControl.SoundToPlay = AudioControl.SoundLoss;
                     }
                 }
                 else
                 {
                     if (WasAlreadySelected && !IsNowSelected)
                     {
-                        AudioControl.SoundToPlay = 6;
+                        AudioControl.SoundToPlay = AudioControl.SoundClean;
                     }
                     else
                     {
-                        AudioControl.SoundToPlay = 2;
+                        AudioControl.SoundToPlay = AudioControl.SoundBell;
                     }
                 }
             }
@@ -87,11 +87,11 @@ public class WordPanel : MonoBehaviour, IPointerClickHandler
                 // The word was taken off the board rather than placed, so the removal sound plays.
                 if (WasAlreadySelected && !IsNowSelected)
                 {
-                    AudioControl.SoundToPlay = 6;
+                    AudioControl.SoundToPlay = AudioControl.SoundClean;
                 }
                 else
                 {
-                    AudioControl.SoundToPlay = 3;
+                    AudioControl.SoundToPlay = AudioControl.SoundBuzzer;
                 }
             }
         }
