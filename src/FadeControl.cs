@@ -130,7 +130,7 @@ public class FadeControl : MonoBehaviour
 
     public void GoToMainMenu()
     {
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene(SceneNavigation.ScreenMainMenu);
     }
     #endregion
 }

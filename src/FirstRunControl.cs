@@ -36,8 +36,7 @@ public class FirstRunControl : MonoBehaviour
         if (YesOrNo)
         {
             TutorialManager.IsTutorialActive = true;
-            // Scene 2 is the game board.
-            SceneManager.LoadScene(2);
+            SceneManager.LoadScene(SceneNavigation.ScreenGameboard);
         }
     }
     #endregion

@@ -241,8 +241,7 @@ public class InfoPanel : MonoBehaviour
     {
         AdManager.TriggerActivity();
         IsShown = false;
-        // Scene index 1 must match the build settings scene that follows the tutorial.
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene(SceneNavigation.ScreenMainMenu);
     }
 
     public void MoveLeft()

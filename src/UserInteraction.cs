@@ -82,7 +82,7 @@ public class UserInteraction : MonoBehaviour
         // menu scene (build index 1) in their place.
         if(DailyPuzzleManager.PlayDailyPuzzle || TutorialManager.IsTutorialActive )
         { 
-            SceneManager.LoadScene(1);
+            SceneManager.LoadScene(SceneNavigation.ScreenMainMenu);
         }
         else
         {
@@ -100,7 +100,7 @@ public class UserInteraction : MonoBehaviour
         AdManager.TriggerActivity();
         // Cleared before the load so that the main menu does not start again in tutorial mode.
         TutorialManager.IsTutorialActive = false;
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene(SceneNavigation.ScreenMainMenu);
     }
     #endregion
 }
