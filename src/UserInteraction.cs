@@ -40,7 +40,7 @@ public class UserInteraction : MonoBehaviour
             {
                 switch(ButtonType)
                 {
-                    case 0:
+                    case (int)ButtonTypes.ToggleDifficulty:
                         if (GameManager.CurrentGame.CurrentMode == HixittGame.GameMode.Advanced)
                         {
                             // The label names the mode the button switches to, not the mode
@@ -52,7 +52,7 @@ public class UserInteraction : MonoBehaviour
                             tmpText.text = "Advanced\r\nMode";
                         }
                         break;
-                    case 1:
+                    case (int)ButtonTypes.ToggleLetterCase:
                         tmpText.text = GameManager.CurrentGame.Puzzle.CurrentLetterCase == HixittPuzzle.LetterCase.LowerCase ? "lower\r\ncase" : "UPPER\r\nCASE";
                         break;
                 }
