@@ -33,7 +33,6 @@ public class HixittGame
         // Seven colours, one per slot: index 0 to 5 for the listed words and index 6 (white) for
         // the key word.
         BackgroundByWordIndex = new List<Color>();
-        BackgroundByWordIndex = new List<Color>();
         BackgroundByWordIndex.Add(new Color(1.0f, 0.0f, 0.0f, 1.0f));
         BackgroundByWordIndex.Add(new Color(1.0f, 0.5f, 0.25f, 1.0f));
         BackgroundByWordIndex.Add(new Color(1.0f, 1.0f, 0.0f, 1.0f));

@@ -8,7 +8,6 @@ public class TimeLabel : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float now = Time.time;
         TimeSpan span = GameManager.GetGameElapsedTime();
         TMP_Text TimeLabelText = GetComponent<TMP_Text>();
         if (TimeLabelText != null) {
