@@ -708,8 +708,8 @@ public class HixittPuzzle
                       (TestNumberOfShifts < WordSize));
         if (valid)
         {
-            // The tutorial constructor is used so no random generation runs and HistoryCache
-            // entries come only from the tutorial word.
+            // The tutorial constructor is used so no random generation runs and nothing enters
+            // HistoryCache.
             HixittPuzzle testPuzzle = new HixittPuzzle(true);
             testPuzzle.ClearBlocks();
             testPuzzle.HixittWord = trimmedHixittWord;
