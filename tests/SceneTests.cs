@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The jobs as a player meets them, from the scenes that the example builds.</summary>
+/// <summary>Play as a player meets it, from the scenes that the example builds.</summary>
 public class SceneTests : GameTest
 {
     [Fact]
